@@ -60,9 +60,12 @@ public class ScoreManager : MonoBehaviour
         // Rank 5 means the score did not reach the table.
         itsResultRank = 5;
 
+        // A tie is found before anything is shifted; the last tied slot is its rank.
+        int tie = System.Array.LastIndexOf(itsRecord, itsScore);
+
         // Scans upward from the fourth slot, shifting lower scores down until the new score's
         // place is found.
-        if (itsRecord[4] < itsScore)
+        if ((itsRecord[4] < itsScore) && (tie < 0))
         {
             for (int i = 3; 0 <= i; i--)
             {
@@ -76,8 +79,7 @@ public class ScoreManager : MonoBehaviour
                 }
                 else if (itsScore == itsRecord[i])
                 {  // not update
-                    // A tie with an existing record is ranked there but nothing is written or
-                    // saved.
+                    // Ties are caught before the scan starts, so none reaches this branch.
                     itsResultRank = i;
                     break;
                 }
@@ -99,9 +101,10 @@ public class ScoreManager : MonoBehaviour
                 }
             }
         }
-        else if (itsScore == itsRecord[4])
+        else if (0 <= tie)
         {   // not update
-            itsResultRank = 4;
+            // A tie with an existing record is ranked there but nothing is written or saved.
+            itsResultRank = tie;
         }
 
         // Blinks the reached rank, including a tie that changed nothing.
