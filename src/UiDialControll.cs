@@ -75,7 +75,8 @@ public class UiDialControll : MonoBehaviour, IPointerDownHandler, IPointerUpHand
         {
             return;
         }
-        itsNextTime = Time.time + itsStepTime;
+        // The first step comes at once, the next ones at the steady rate.
+        itsNextTime = Time.time;
         itsStartSignal();
     }
 

@@ -17,6 +17,7 @@ namespace UnityEngine
         internal static readonly List<MonoBehaviour> itsBehaviours = new List<MonoBehaviour>();
         internal static readonly List<Object> itsDestroyQueue = new List<Object>();
         static readonly List<Coroutine> itsCoroutines = new List<Coroutine>();
+        static readonly Dictionary<(Type, string), MethodInfo> itsMethods = new Dictionary<(Type, string), MethodInfo>();
         internal static bool itsLoaded;
         internal static int itsFrame;
 
@@ -142,15 +143,16 @@ namespace UnityEngine
 
         static void Call(MonoBehaviour theBehaviour, string theName)
         {
-            for (Type type = theBehaviour.GetType(); type != typeof(MonoBehaviour); type = type.BaseType)
+            (Type, string) key = (theBehaviour.GetType(), theName);
+            if (!itsMethods.TryGetValue(key, out MethodInfo method))
             {
-                MethodInfo method = type.GetMethod(theName, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.DeclaredOnly, Type.EmptyTypes);
-                if (method != null)
+                for (Type type = key.Item1; method == null && type != typeof(MonoBehaviour); type = type.BaseType)
                 {
-                    method.Invoke(theBehaviour, BindingFlags.DoNotWrapExceptions, null, null, null);
-                    return;
+                    method = type.GetMethod(theName, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.DeclaredOnly, Type.EmptyTypes);
                 }
+                itsMethods[key] = method;
             }
+            method?.Invoke(theBehaviour, BindingFlags.DoNotWrapExceptions, null, null, null);
         }
 
         internal static void StartCoroutine(MonoBehaviour theOwner, IEnumerator theRoutine)
