@@ -76,12 +76,7 @@ public class JobTests
     [Fact]
     public void ClosingALoopLightsScoresAndClearsItButKeepsItsTail()
     {
-        Play play = new Play(851);
-        play.Do("press StartButton");
-        play.Lay("┌", 0, 1);
-        play.Lay("┘", 2, 0);
-        play.Lay("┴", 1, 0);
-        play.Lay("└", 0, 0);
+        Play play = Play.SquareWithTail();
         Assert.Equal(0, play.Sounds("loop"));
         Assert.Equal("┐", play.itsScene.Queued());
         play.Move(1f, 1f, true);
@@ -151,12 +146,7 @@ public class JobTests
     [Fact]
     public void QuitMidGameRecordsTheScoreAndEndsTheProgram()
     {
-        Play play = new Play(851);
-        play.Do("press StartButton");
-        play.Lay("┌", 0, 1);
-        play.Lay("┘", 2, 0);
-        play.Lay("┴", 1, 0);
-        play.Lay("└", 0, 0);
+        Play play = Play.SquareWithTail();
         play.Lay("┐", 1, 1);
         play.itsScene.Command("press QuitButton");
 

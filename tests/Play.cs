@@ -40,6 +40,21 @@ public class Play
         }
     }
 
+    /// <summary>
+    /// Starts a game and lays three sides of a square at the bottom left, with a tail at (2, 0);
+    /// the next tile, a ┐, closes it at (1, 1).
+    /// </summary>
+    public static Play SquareWithTail()
+    {
+        Play play = new Play(851);
+        play.Do("press StartButton");
+        play.Lay("┌", 0, 1);
+        play.Lay("┘", 2, 0);
+        play.Lay("┴", 1, 0);
+        play.Lay("└", 0, 0);
+        return play;
+    }
+
     public UserDataManager Records()
     {
         return GameObject.Find("ScoreManager").GetComponent<UserDataManager>();
