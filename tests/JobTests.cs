@@ -81,7 +81,7 @@ public class JobTests
         Assert.Equal("┐", play.itsScene.Queued());
         play.Move(1f, 1f, true);
         play.Move(1f, 1f);
-        while (play.Sounds("loop") == 0)
+        for (int frame = 0; frame < 120 && play.Sounds("loop") == 0; frame++)
         {
             Engine.Step();
         }

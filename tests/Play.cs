@@ -103,7 +103,7 @@ public class Play
     {
         int[] dc = { 0, 1, 0, -1 };
         int[] dr = { 1, 0, -1, 0 };
-        while (Button("StartButton") == "off")
+        for (int clicks = 0; clicks < 300 && Button("StartButton") == "off"; clicks++)
         {
             int tile = itsGlyphs.IndexOf(itsScene.Queued()[0]);
             int best = int.MinValue, column = 0, row = 0;
