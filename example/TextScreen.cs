@@ -10,7 +10,10 @@ using UnityEngine.UI;
 /// </summary>
 public partial class Scene
 {
-    const string itsGlyphs = " ╵╶└╷│┌├╴┘─┴┐┤┬┼";
+    /// <summary>
+    /// Tile glyphs by their openings: 1 up, 2 right, 4 down, 8 left.
+    /// </summary>
+    public const string itsGlyphs = " ╵╶└╷│┌├╴┘─┴┐┤┬┼";
     static readonly int[] itsShapeOpenings = { 5, 3, 11, 15 };
     static readonly string[] itsMessages = { "welcome", "goodbye", "no tiles left", "no cell left" };
 

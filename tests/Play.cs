@@ -12,8 +12,6 @@ using Xunit;
 /// </summary>
 public class Play
 {
-    const string itsGlyphs = " ╵╶└╷│┌├╴┘─┴┐┤┬┼";
-
     public readonly Scene itsScene;
     public readonly string itsPrefs;
     public readonly StringWriter itsSound = new StringWriter();
@@ -105,7 +103,7 @@ public class Play
         int[] dr = { 1, 0, -1, 0 };
         for (int clicks = 0; clicks < 300 && Button("StartButton") == "off"; clicks++)
         {
-            int tile = itsGlyphs.IndexOf(itsScene.Queued()[0]);
+            int tile = Scene.itsGlyphs.IndexOf(itsScene.Queued()[0]);
             int best = int.MinValue, column = 0, row = 0;
             for (int c = 0; c < 8; c++)
             {
@@ -116,7 +114,7 @@ public class Play
                     {
                         bool open = (tile >> d & 1) == 1;
                         bool inside = 0 <= c + dc[d] && c + dc[d] < 8 && 0 <= r + dr[d] && r + dr[d] < 8;
-                        int other = inside ? itsGlyphs.IndexOf(Cell(c + dc[d], r + dr[d])[0]) : -1;
+                        int other = inside ? Scene.itsGlyphs.IndexOf(Cell(c + dc[d], r + dr[d])[0]) : -1;
                         bool back = 0 < other && (other >> (d + 2) % 4 & 1) == 1;
                         fit += (open && back) ? 3 : (open != back && (0 < other || !inside)) ? -2 : 0;
                     }
