@@ -114,7 +114,7 @@ namespace UnityEngine
 
         static bool IsLive(MonoBehaviour theBehaviour)
         {
-            return theBehaviour.enabled && !theBehaviour.itsDestroyed && theBehaviour.gameObject.activeInHierarchy;
+            return theBehaviour.enabled && theBehaviour.gameObject.activeInHierarchy;
         }
 
         internal static void AwakeTree(GameObject theObject)
