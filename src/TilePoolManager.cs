@@ -53,14 +53,14 @@ public class TilePoolManager : MonoBehaviour
         }
         if ((tileController == null) && (itsTileCount < 110))
         {
-            GameObject newCell = GameObject.Instantiate(itsBaseTile, itsBasePosition,
+            GameObject newTile = GameObject.Instantiate(itsBaseTile, itsBasePosition,
                                                         Quaternion.identity, itsTransform);
-            newCell.name = "GameTile" + itsTileCount.ToString("D3");
+            newTile.name = "GameTile" + itsTileCount.ToString("D3");
             // Clones are spread out by 0.125 along x per id, so tile 8 sits one unit from the
             // base.
-            newCell.transform.Translate(itsUnitOffset * itsTileCount);
+            newTile.transform.Translate(itsUnitOffset * itsTileCount);
 
-            itsTile[itsTileCount] = newCell.GetComponent<GameTileController>();
+            itsTile[itsTileCount] = newTile.GetComponent<GameTileController>();
             itsTile[itsTileCount].SetId(itsTileCount);
 
             tileController = itsTile[itsTileCount];
