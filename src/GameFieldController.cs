@@ -32,8 +32,8 @@ public class GameFieldController:MonoBehaviour{
   int[]                 itsFieldTile=new int[8*8];
   int[]                 itsClusterTable=new int[8*8];
   /// <summary>
-  /// Offsets for up, left, right, down in cell ids; used only on interior cells, where no offset
-  /// leaves the board.
+  /// Offsets for row-1, column-1, column+1 and row+1 in cell ids; used only on interior cells,
+  /// where no offset leaves the board.
   /// </summary>
   readonly int[]        itsNeighborTable=new int[]{-8,-1,1,8};
   /// <summary>
@@ -355,9 +355,9 @@ public class GameFieldController:MonoBehaviour{
     
     //=========
     //==== マーキング処理
-    int     MarkCell=0;
+    int     theLoopLength=0;
     bool[]  theChainFlag=new bool[4]{false,false,false,false};
-    int[]   theNeighborTable=new int[]{-1,-1,-1,-1};
+    int[]   theNeighborCluster=new int[]{-1,-1,-1,-1};
 
     //---- 新規タイルに隣接する未加工クラスタを調査し、ループ中クラスタと隣接しているかどうかを全方向検査する。
     int   theMoveTile=itsFieldTile[itsMoveCell];
@@ -367,7 +367,7 @@ public class GameFieldController:MonoBehaviour{
         if(0<=theCell){
           int     theTile=itsFieldTile[theCell];
           if(0<=theTile && itsLinkTable[theTile][(a+2)%4]){
-            theNeighborTable[a]=itsClusterTable[theCell];
+            theNeighborCluster[a]=itsClusterTable[theCell];
           }
         }
       }
@@ -376,9 +376,9 @@ public class GameFieldController:MonoBehaviour{
     // A loop exists when two open sides of the new tile meet the same old cluster. Example: sides
     // 0 and 2 both reach cluster 17, so both get flagged and walked.
     for(int a=0; a<3; a++){     //---- 最後の元データは既に判定済みであるため除外する
-      if(0<=theNeighborTable[a] && !theChainFlag[a]){    //---- 既に判定済みのソースはスキップする
+      if(0<=theNeighborCluster[a] && !theChainFlag[a]){    //---- 既に判定済みのソースはスキップする
         for(int b=a+1; b<4; b++){
-          if(theNeighborTable[a]==theNeighborTable[b]){
+          if(theNeighborCluster[a]==theNeighborCluster[b]){
             //---- ボード上で2つ以上隣接したクラスタを発見。
             theChainFlag[a]=true;
             theChainFlag[b]=true;
@@ -399,20 +399,20 @@ public class GameFieldController:MonoBehaviour{
       for(int a=0; a<8*8; a++){
         if(itsClusterTable[a]==itsMoveCell){
           itsCell[a].SetHighlight();
-          MarkCell++;
+          theLoopLength++;
         }
       }
-      itsScoreManager.GameLoop(theLoopCount,MarkCell);
+      itsScoreManager.GameLoop(theLoopCount,theLoopLength);
       // Extra pieces = cells cleared - 20 + 5 per loop, at least 0. Example: 18 cells in 2 loops
       // give 18-20+10 = 8.
-      itsTileReward+=Mathf.Max(MarkCell-20+theLoopCount*5,0);
+      itsTileReward+=Mathf.Max(theLoopLength-20+theLoopCount*5,0);
     }else{
       //---- ループを検出しないため、接続クラスタの結合操作を行う。
       for(int a=0; a<4; a++){
-        if(!theChainFlag[a] && 0<=theNeighborTable[a]){
+        if(!theChainFlag[a] && 0<=theNeighborCluster[a]){
           // Without a loop, every touching cluster is merged into the new tile's cluster, so later
           // loops can be found by id equality.
-          LinkCluster(itsClusterTable[itsMoveCell],theNeighborTable[a]);
+          LinkCluster(itsClusterTable[itsMoveCell],theNeighborCluster[a]);
         }
       }
     }
