@@ -18,7 +18,7 @@ public class FieldSpriteSetup : MonoBehaviour
 
         renderer = trans.Find("QueueFrame").GetComponent<SpriteRenderer>();
         renderer.sprite = frameSprite;
-        renderer.size = new Vector3(1.125f, 1.125f);
+        renderer.size = new Vector2(1.125f, 1.125f);
 
         Destroy(this);
     }
