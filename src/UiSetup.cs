@@ -34,7 +34,7 @@ public class UiSetup : MonoBehaviour
         // Both volume arrows use the same sprite.
         audioVolume.Find("AudioVolumeButtonD").GetComponent<Image>().sprite = dialSprite[2];
 
-        // The start indexes 0, 4 and 8 suggest four button sprites per button in the table.
+        // Each button takes four sprites from the table, starting at 0, 4 and 8.
         UiSpriteUtil.SetupButtonS(leftPanel.Find("QuitButton"), buttonSprite, 0);
         UiSpriteUtil.SetupButtonS(leftPanel.Find("HelpButton"), buttonSprite, 4);
 
